@@ -59,11 +59,16 @@ namespace UnityEngine
         {
             component.gameObject = this;
             components.Add(component);
-            (component as MonoBehaviour)?.Send("Awake");
+            if (component is MonoBehaviour script)
+            {
+                // A copied script starts afresh.
+                script.started = false;
+                script.Send("Awake");
+            }
             return component;
         }
 
-        // Copies this object with its components and children; each copied script gets Awake.
+        // Copies this object with its components and children; each copied script gets Awake, then Start.
         internal GameObject Copy(string copyName)
         {
             GameObject copy = new GameObject(copyName) { active = active };

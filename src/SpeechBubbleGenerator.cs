@@ -101,10 +101,10 @@ public class SpeechBubbleGenerator : MonoBehaviour
     void Update()
     {
         timeKeeper += Time.deltaTime;
-        if (timeKeeper > randomSpeechTime)
+        // Only when a line other than the last one shown remains from startDialogueCount onward.
+        if (timeKeeper > randomSpeechTime && System.Array.FindIndex(dialogues, startDialogueCount, d => d != previousDialogue) >= 0)
         {
-            // Retries until the pick differs from the last one shown; it never ends if only one
-            // distinct line remains from startDialogueCount onward.
+            // Retries until the pick differs from the last one shown.
             while (previousDialogue == currentDialogue)
             {
                 // Random lines start at startDialogueCount, so lines already used by the opening

@@ -49,7 +49,8 @@ public class UIController : MonoBehaviour
             //Modifier event listener to nextLevelButton
             nextLevelButton.onClick.AddListener(delegate () {
                 // The same scene is reloaded and reads the new level name from LevelInfo to set
-                // itself up.
+                // itself up; one is made, as the menu would, where the scene was opened without it.
+                if (LevelInfo.Instance == null) new GameObject("Level info").AddComponent<LevelInfo>();
                 LevelInfo.Instance.LevelName = "Level" + level;
                 SceneManager.LoadScene(SceneManager.GetActiveScene().name);
             });

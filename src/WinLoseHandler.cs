@@ -22,14 +22,12 @@ public class WinLoseHandler : MonoBehaviour
         // if game is won or lost, no need to check again
         if (gameOver) return;
 
-        // Time is checked before lives, so if both hold in one frame the win screen shows and the
-        // lose check still runs afterwards.
+        // Time is checked before lives, so if both hold in one frame only the win screen shows.
         if (Time.time - startTime >= levelDuration)
         {
             DisplayWin();
         }
-
-        if (UIController.Instance.lives <= 0)
+        else if (UIController.Instance.lives <= 0)
         {
             DisplayLose();
         }
@@ -57,10 +55,11 @@ public class WinLoseHandler : MonoBehaviour
         scoreTextField.text = "" + UIController.Instance.score;
         SoundManagerScript.PlaySound("win");
 
-        // Marks this level as completed under its name as key in PlayerPrefs; LevelInfo.Instance
-        // must exist here, unlike the null fallback used elsewhere.
-        PlayerPrefs.SetInt(LevelInfo.Instance.LevelName, 1);
-        Debug.Log(LevelInfo.Instance.LevelName + " was completed: " + PlayerPrefs.GetInt(LevelInfo.Instance.LevelName, 0));
+        // Marks this level as completed under its name as key in PlayerPrefs; without a LevelInfo
+        // the level is Level1, as elsewhere.
+        string levelName = LevelInfo.Instance == null ? "Level1" : LevelInfo.Instance.LevelName;
+        PlayerPrefs.SetInt(levelName, 1);
+        Debug.Log(levelName + " was completed: " + PlayerPrefs.GetInt(levelName, 0));
         customCursor.changeToMenuCursor(true);
         // Set last, so Update keeps checking until the screen is fully set up.
         gameOver = true;

@@ -99,6 +99,13 @@ public class GameTests
         Assert.True(said.Length > 5);
         Assert.All(said, line => Assert.Contains(line, speech.dialogues.Skip(speech.maxDialoguesAtStart)));
         Assert.All(said.Skip(1).Zip(said), pair => Assert.NotEqual(pair.First, pair.Second));
+
+        // With no lines beyond the opening ones, no random bubble follows.
+        Open("Level1");
+        speech = Object.FindObjectOfType<SpeechBubbleGenerator>();
+        speech.dialogues = speech.dialogues.Take(speech.maxDialoguesAtStart).ToArray();
+        Program.Run("wait 30");
+        Assert.Empty(Bubbles());
     }
 
     [Fact]
@@ -135,7 +142,7 @@ public class GameTests
         Assert.True(second == null);
         Assert.Equal(3, UIController.Instance.lives);
 
-        Program.Run("wait 60");
+        Program.Run("wait 61");
         Program.Run("click Menu");
         Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.True(UIController.Instance == null);

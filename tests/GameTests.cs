@@ -1,4 +1,4 @@
-// One test a job: each lays the level out through the console host and plays it with its commands.
+// Each test lays the level out through the console host and plays it with its commands.
 using System;
 using System.IO;
 using System.Linq;
